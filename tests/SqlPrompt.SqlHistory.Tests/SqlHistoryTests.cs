@@ -72,6 +72,18 @@ namespace ZalriLio.SqlPrompt.SqlHistory.Tests {
         }
 
         [Fact]
+        public void SavingUnderANewNameMovesTheHistory() {
+            Assert.Equal(
+                new[] {
+                    "b.sql|b.sql||DocumentOpened||||",
+                    "b.sql|b.sql|select 1\n|WindowActivated||||",
+                    "b.sql|b.sql|select 1\n|DocumentSaved||||",
+                    "b.sql|b.sql|select 1\n|QueryExecuted||||"
+                },
+                Play("open a.sql\ntype select 1\nactivate a.sql\nsave b.sql\nexecute"));
+        }
+
+        [Fact]
         public void AnUnknownAuthenticationIsReportedAndTheSessionGoesOn() {
             var errors = new StringWriter();
             Console.SetError(errors);

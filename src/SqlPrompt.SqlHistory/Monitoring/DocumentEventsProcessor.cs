@@ -33,6 +33,7 @@ namespace ZalriLio.SqlPrompt.SqlHistory.Monitoring {
         }
 
         public void OnDocumentOpened(IDocumentWrapper document) {
+            _storedPaths[document] = document.FullName;
             AddFullRevision(
                 document,
                 Storage.Api.SaveReason.DocumentOpened);
