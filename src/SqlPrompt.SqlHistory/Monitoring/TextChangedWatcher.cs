@@ -13,17 +13,17 @@ namespace ZalriLio.SqlPrompt.SqlHistory.Monitoring {
         internal TimeSpan Delay { get; set; } = TimeSpan.FromSeconds(3);
 
         private CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
-        private readonly IDocumentEventsProcessor _documentsEventProcessor;
+        private readonly IDocumentEventsProcessor _documentEventsProcessor;
         private readonly IShellEventsRegister _shellEventsRegister;
         private readonly IDTEWrapper _dteWrapper;
 
         public TextChangedWatcher(
             IShellEventsRegister shellEventsRegister,
             IDTEWrapper dteWrapper,
-            IDocumentEventsProcessor documentsEventProcessor) {
+            IDocumentEventsProcessor documentEventsProcessor) {
             _shellEventsRegister = shellEventsRegister;
             _dteWrapper = dteWrapper;
-            _documentsEventProcessor = documentsEventProcessor;
+            _documentEventsProcessor = documentEventsProcessor;
         }
 
         public void Initialize() {
@@ -41,7 +41,7 @@ namespace ZalriLio.SqlPrompt.SqlHistory.Monitoring {
                 .ContinueWith(
                     _ => {
                         if (document != null) {
-                            _documentsEventProcessor.OnLineChanged(
+                            _documentEventsProcessor.OnLineChanged(
                                 document);
                         }
                     },
